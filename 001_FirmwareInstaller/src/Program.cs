@@ -8,8 +8,8 @@ namespace FirmwareInstaller{
             string CommonAppdataPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
             string docpath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 
-            string sourcePath = CommonAppdataPath +@"\Radiodetection Ltd\RD Manager\M-LOCATOR";
-            string destPath = docpath +@"\Radiodetection Ltd\RD Manager\M-LOCATOR";
+            string sourcePath = Path.Combine(CommonAppdataPath, "Radiodetection Ltd", "RD Manager", "M-LOCATOR");
+            string destPath = Path.Combine(docpath, "Radiodetection Ltd", "RD Manager", "M-LOCATOR");
 
             copyDirectory(sourcePath, destPath);
         }
