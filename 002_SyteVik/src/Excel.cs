@@ -38,6 +38,7 @@ namespace SyteVik
         /// <param name="bIsExcel97_2003">flag to indicate 2003 or 2007 version of excel</param>
         static private void ProcessXL(string szFileName, Boolean bIsExcel97_2003)
         {
+            Application xExcel = null;
             try
             {   //for string saved in text file
                 XlFileFormat NewXLVer = XlFileFormat.xlWorkbookDefault;
@@ -52,7 +53,7 @@ namespace SyteVik
                 string szFileNameExcluderBinPath = Path.GetFileNameWithoutExtension(szFileName);
                 string szFilePath = Path.GetDirectoryName(szFileName);
                 //New Instance of app
-                Application xExcel = new ApplicationClass();
+                xExcel = new ApplicationClass();
                 xExcel.Visible = false;
                 string szExcelFile = szFilePath + Path.DirectorySeparatorChar + szFileNameExcluderBinPath + szExt;
 
@@ -92,11 +93,14 @@ namespace SyteVik
                 //Save the current file to this new format
                 xExcel.Workbooks[1].SaveAs(szExcelFile, NewXLVer, NoValue, NoValue, NoValue, NoValue, XlSaveAsAccessMode.xlNoChange, NoValue, NoValue, NoValue, NoValue, NoValue);
                 xExcel.Workbooks[1].Close();
-                xExcel.Quit();
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Excel.ProcessXL:" + ex.Message);
+            }
+            finally
+            {   //quit Excel also when the import or the save failed
+                xExcel?.Quit();
             }
         }
 
@@ -106,9 +110,10 @@ namespace SyteVik
 /// </summary>
       public static void ExcelDateFormatConversion(string szFileName,string[] szDate, string[] szTime)
             {
+                Application xlApp = null;
                 try
                 {
-                    Application xlApp= new ApplicationClass();
+                    xlApp= new ApplicationClass();
                     string szFileNameExcluderBinPath = Path.GetFileNameWithoutExtension(szFileName);
 
                     //File is opened, but not visible
@@ -136,11 +141,14 @@ namespace SyteVik
 
                     workbook.Save();
                     workbook.Close(Type.Missing, Type.Missing, Type.Missing);
-                    xlApp.Quit();
                 }
                 catch (Exception ex)
                 {
                     Console.WriteLine("Excel.ExcelDateFormatConversion:" + ex.Message);
+                }
+                finally
+                {   //quit Excel also when the open or a format failed; with alerts off it closes the workbook unsaved
+                    xlApp?.Quit();
                 }
             }
     }
