@@ -49,7 +49,6 @@ namespace SyteVik
                     szExt = ".xls";
                 }
                 object NoValue = Type.Missing;
-                FileInfo fileInfo = new FileInfo(szFileName);
                 string szFileNameExcluderBinPath = Path.GetFileNameWithoutExtension(szFileName);
                 string szFilePath = Path.GetDirectoryName(szFileName);
                 //New Instance of app
@@ -114,7 +113,6 @@ namespace SyteVik
                 try
                 {
                     xlApp= new ApplicationClass();
-                    string szFileNameExcluderBinPath = Path.GetFileNameWithoutExtension(szFileName);
 
                     //File is opened, but not visible
                     xlApp.Visible = false;
