@@ -49,12 +49,12 @@ namespace SyteVik
                     szExt = ".xls";
                 }
                 object NoValue = Type.Missing;
-                string szFileNameExcluderBinPath = Path.GetFileNameWithoutExtension(szFileName);
+                string szFileNameWithoutExtension = Path.GetFileNameWithoutExtension(szFileName);
                 string szFilePath = Path.GetDirectoryName(szFileName);
                 //New Instance of app
                 xExcel = new ApplicationClass();
                 xExcel.Visible = false;
-                string szExcelFile = szFilePath + Path.DirectorySeparatorChar + szFileNameExcluderBinPath + szExt;
+                string szExcelFile = szFilePath + Path.DirectorySeparatorChar + szFileNameWithoutExtension + szExt;
 
                 Boolean UseSemiColonSeperatedList = false;
                 Boolean UseCommaSeperatedList = true;
